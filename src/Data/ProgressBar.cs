@@ -32,7 +32,7 @@ namespace EntityDocumentation.Data
             this.updatePbDelegate = new UpdateProgressBarDelegate(progressBar.SetValue);
         }
 
-        public void Start(int min, int max, string status)
+        public void Start(int min, int max, string status = "")
         {
             progressBar.Minimum = min;
             progressBar.Maximum = max;

@@ -5,8 +5,8 @@ using System.Text;
 using System.Windows;
 using System.IO;
 
-using LanvaLia.MetaModel.Entity;
-using LanvaLia.MetaModel.Entity.Data;
+using Exact.Services.MetaModel.Entity;
+using Exact.Services.MetaModel.Entity.Data;
 using System.Reflection;
 using System.Windows.Controls;
 
@@ -1163,10 +1163,10 @@ namespace EntityDocumentation.Html
     /// lookup and the data list used for the extended columns. When there are no properties, a
     /// message is written, followed by an empty table.
     /// </summary>
-    private void GenerateActionPropertiesOverviewHtml(StringBuilder sb, bool isInput, LanvaLia.MetaModel.Action.Metadata meta, Data.Action action)
+    private void GenerateActionPropertiesOverviewHtml(StringBuilder sb, bool isInput, Exact.Services.MetaModel.Action.Metadata meta, Data.Action action)
     {
       string serviceFileName = string.Empty;
-      LanvaLia.MetaModel.Action.Data.MetadataAction metadata = null;
+      Exact.Services.MetaModel.Action.Data.MetadataAction metadata = null;
       string serviceName = string.Empty;
 
       if (isInput)
@@ -1196,7 +1196,7 @@ namespace EntityDocumentation.Html
                   orderby mp.Name
                   select mp);
 
-      foreach (LanvaLia.MetaModel.Action.Data.MetadataProperty p in list)
+      foreach (Exact.Services.MetaModel.Action.Data.MetadataProperty p in list)
       {
         // write on the top because we need a header
         if (header)
@@ -1323,10 +1323,10 @@ namespace EntityDocumentation.Html
     /// Lists the action properties that the data list holds but the metadata no longer defines. It
     /// does this separately for input and output, using the same name rule as entities.
     /// </summary>
-    private void GenerateObsoleteActionPropertiesOverviewHtml(StringBuilder sb, bool isInput, LanvaLia.MetaModel.Action.Metadata meta, Data.Action action)
+    private void GenerateObsoleteActionPropertiesOverviewHtml(StringBuilder sb, bool isInput, Exact.Services.MetaModel.Action.Metadata meta, Data.Action action)
     {
       string serviceFileName = string.Empty;
-      LanvaLia.MetaModel.Action.Data.MetadataAction metadata = null;
+      Exact.Services.MetaModel.Action.Data.MetadataAction metadata = null;
       string serviceName = string.Empty;
       Data.PropertyList properties = null;
 
@@ -1448,7 +1448,7 @@ namespace EntityDocumentation.Html
       mainProgress.Progress("Generating  Action's properties...");
 
       StringBuilder sbError = new StringBuilder();
-      LanvaLia.MetaModel.Action.Metadata metadata = new LanvaLia.MetaModel.Action.Metadata();
+      Exact.Services.MetaModel.Action.Metadata metadata = new Exact.Services.MetaModel.Action.Metadata();
 
       // per solution
       foreach (Data.SolutionArea solutionArea in Helper.Header.SolutionArea)

@@ -323,7 +323,7 @@ namespace EntityDocumentation.Overview
           if (!string.IsNullOrEmpty(service.OperationsProviderName))
           {
             // EntityProvider
-            EntityProvider ep = null;
+            Data.EntityProvider ep = null;
             if (Helper.Header.EntityProvider == null)
             {
               Helper.Header.EntityProvider = new EntityProviderList ();
@@ -332,7 +332,7 @@ namespace EntityDocumentation.Overview
 
             if (ep == null)
             {
-              Helper.Header.EntityProvider.Add ( new EntityProvider ()
+              Helper.Header.EntityProvider.Add ( new Data.EntityProvider ()
               {
                 Name = service.OperationsProviderName
               } );
@@ -342,7 +342,7 @@ namespace EntityDocumentation.Overview
           if ( !string.IsNullOrEmpty ( service.EntitiesOperationsProviderName ) )
           {
             // EntitiesProvider
-            EntitiesProvider ep = null;
+            Data.EntitiesProvider ep = null;
             if ( Helper.Header.EntitiesProvider == null )
             {
               Helper.Header.EntitiesProvider = new EntitiesProviderList ();
@@ -351,7 +351,7 @@ namespace EntityDocumentation.Overview
 
             if ( ep == null )
             {
-              Helper.Header.EntitiesProvider.Add ( new EntitiesProvider ()
+              Helper.Header.EntitiesProvider.Add ( new Data.EntitiesProvider ()
               {
                 Name = service.EntitiesOperationsProviderName
               } );
@@ -380,7 +380,7 @@ namespace EntityDocumentation.Overview
           if ( !string.IsNullOrEmpty ( service.OperationsProviderName ) )
           {
             // ActionProvider
-            ActionProvider ep = null;
+            Data.ActionProvider ep = null;
             if ( Helper.Header.ActionProvider == null )
             {
               Helper.Header.ActionProvider = new ActionProviderList ();
@@ -389,7 +389,7 @@ namespace EntityDocumentation.Overview
 
             if ( ep == null )
             {
-              Helper.Header.ActionProvider.Add ( new ActionProvider ()
+              Helper.Header.ActionProvider.Add ( new Data.ActionProvider ()
               {
                 Name = service.OperationsProviderName
               } );

@@ -1,0 +1,70 @@
+using System;
+using System.IO;
+using System.Runtime.Serialization;
+using EntityDocumentation.Data;
+using Xunit;
+
+namespace EntityDocumentation.Tests
+{
+    public class SolutionAreaTests
+    {
+        /// <summary>
+        /// Saves the area in a header through Helper.WriteSetting, as ClickSave does, and reads it
+        /// back with DataContractSerializer, as ReadSetting does.
+        /// </summary>
+        static SolutionArea SaveAndReadBack(SolutionArea area)
+        {
+            string fileName = Path.GetTempFileName();
+            try
+            {
+                DocumentHeader header = new DocumentHeader { SolutionArea = new SolutionAreaList { area } };
+                Helper.WriteSetting<DocumentHeader>(header, fileName);
+                using (FileStream stream = new FileStream(fileName, FileMode.Open))
+                {
+                    return ((DocumentHeader)new DataContractSerializer(typeof(DocumentHeader)).ReadObject(stream)).SolutionArea[0];
+                }
+            }
+            finally
+            {
+                File.Delete(fileName);
+            }
+        }
+
+        [Fact]
+        public void NewAreaSavesTheLatestVersion()
+        {
+            SolutionArea area = new SolutionArea(true) { Name = "xmd\\finance.config" };
+
+            area.BuildSaveVersion();
+
+            Assert.Equal("1", area.SavedVersion);
+            Assert.Equal("1", SaveAndReadBack(area).SavedVersion);
+        }
+
+        [Fact]
+        public void AreaSavedWithoutVersionNeedsPatchingUntilVerified()
+        {
+            SolutionArea area = SaveAndReadBack(new SolutionArea(true) { Name = "xmd\\finance.config" });
+
+            Assert.Equal(0, area.CurrentVersion(FeatureEnum.ImportFromServiceLocator));
+
+            area.CurrentVersionVerified(FeatureEnum.ImportFromServiceLocator);
+            Assert.Equal(1, area.CurrentVersion(FeatureEnum.ImportFromServiceLocator));
+
+            area.BuildSaveVersion();
+            Assert.Equal("1", area.SavedVersion);
+        }
+
+        [Fact]
+        public void HigherSavedVersionIsKept()
+        {
+            SolutionArea area = SaveAndReadBack(new SolutionArea(true) { SavedVersion = "2" });
+
+            area.CurrentVersionVerified(FeatureEnum.ImportFromServiceLocator);
+
+            Assert.Equal(2, area.CurrentVersion(FeatureEnum.ImportFromServiceLocator));
+            area.BuildSaveVersion();
+            Assert.Equal("2", area.SavedVersion);
+        }
+    }
+}
