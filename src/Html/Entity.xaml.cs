@@ -1072,8 +1072,7 @@ namespace EntityDocumentation.Html
             prevChar = action.Name[0];
 
             sb.AppendLine(@"<tr>");
-            // The spacer text says "Entity" even on the actions page.
-            sb.AppendLine(string.Format(@"<td colspan=""{0}""><i></br>Entity starting with {1}</i></td>", _actionColumn.Count, prevChar));
+            sb.AppendLine(string.Format(@"<td colspan=""{0}""><i></br>Action starting with {1}</i></td>", _actionColumn.Count, prevChar));
             sb.AppendLine(@"</tr>");
             header = true;
           }       
@@ -1349,9 +1348,7 @@ namespace EntityDocumentation.Html
                   where !metadata.Properties.Select(p => p.Name).Contains(pl.Name)
                   orderby pl.Name
                   select pl);
-      // An empty metadata list prints the "no obsolete" message even if data entries exist. The
-      // loop below still lists those entries under it.
-      if (metadata.Properties.Count == 0 || list.Count() == 0)
+      if (list.Count() == 0)
       {
         sb.AppendFormat(@"<p>There is no obsolete {0} property for {1} action</p>{2}", serviceName, action.Name, Environment.NewLine);
       }

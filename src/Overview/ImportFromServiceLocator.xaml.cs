@@ -179,11 +179,10 @@ namespace EntityDocumentation.Overview
         metadataAction = meta.RetrieveOutputMetadata ( service.Name );
         foreach ( MetadataProperty property in metadataAction.Properties )
         {
-          // Output properties get no NameKnownInRest here, but AddNewActionProperty sets it when
-          // it adds output properties.
           data.OutputPropertyList.Add ( new Data.Property
           {
-            Name = property.Name
+            Name = property.Name,
+            NameKnownInRest = GetNameKnownInRest ( data.Name, property.Name )
           } );
         }
       }
