@@ -31,6 +31,28 @@ namespace EntityDocumentation.Tests
         }
 
         [Fact]
+        public void DocumentationOfEntitiesAndActionsIsSaved()
+        {
+            SolutionArea area = new SolutionArea(true)
+            {
+                EntityList = new EntityList
+                {
+                    new Entity { Name = "GLAccount", CanRestCreate = true, PropertyList = new PropertyList { new Property { Name = "Code", Remarks = "Account code" } } }
+                },
+                ActionList = new ActionList
+                {
+                    new Data.Action { Name = "PostEntry", OutputPropertyList = new PropertyList { new Property { Name = "Amount.Posted", NameKnownInRest = "Amount_Posted" } } }
+                }
+            };
+
+            SolutionArea read = SaveAndReadBack(area);
+
+            Assert.True(read.EntityList[0].CanRestCreate);
+            Assert.Equal("Account code", read.EntityList[0].PropertyList[0].Remarks);
+            Assert.Equal("Amount_Posted", read.ActionList[0].OutputPropertyList[0].NameKnownInRest);
+        }
+
+        [Fact]
         public void NewAreaSavesTheLatestVersion()
         {
             SolutionArea area = new SolutionArea(true) { Name = "xmd\\finance.config" };
