@@ -113,9 +113,7 @@ namespace EntityDocumentation
                                 XmlElement ele = (XmlElement)parentElement;
                                 foreach (var element in ele.ChildNodes)
                                 {
-                                    // A direct cast, so a comment or text node beside the child
-                                    // elements throws here.
-                                    XmlElement childEle = (XmlElement)element;
+                                    XmlNode childEle = (XmlNode)element;
                                     switch (childEle.Name)
                                     {
                                         case "release":

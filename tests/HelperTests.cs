@@ -58,7 +58,7 @@ namespace EntityDocumentation.Tests
         public void ReleaseOfEseComesFromVersionConfig()
         {
             AddFile("bin\\Exact.Entity.ER.ESE.dll");
-            AddFile("version.config", "<configuration><name>Product</name><release>412</release></configuration>");
+            AddFile("version.config", "<configuration><name>Product</name><!-- set by the installer --><release>412</release></configuration>");
 
             Helper.SetProductRelease();
 

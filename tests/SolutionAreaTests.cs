@@ -75,6 +75,10 @@ namespace EntityDocumentation.Tests
 
             area.BuildSaveVersion();
             Assert.Equal("1", area.SavedVersion);
+
+            area = new SolutionArea();
+            area.CurrentVersionVerified(FeatureEnum.ImportFromServiceLocator);
+            Assert.Equal(1, area.CurrentVersion(FeatureEnum.ImportFromServiceLocator));
         }
 
         [Fact]

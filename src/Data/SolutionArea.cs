@@ -13,7 +13,7 @@ namespace EntityDocumentation.Data
     public class SolutionArea
     {
         List<int> currentVersion;
-        List<int> latestVersion = new List<int>();
+        List<int> latestVersion;
 
         public SolutionArea()
         {
