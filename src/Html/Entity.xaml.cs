@@ -227,15 +227,14 @@ namespace EntityDocumentation.Html
 
     /// <summary>
     /// Shortens a long text by keeping only its tail, so the distinguishing end of a long provider
-    /// name stays visible. With length 24 and start 22, a 30-character name becomes "... " plus its
-    /// last 8 characters. Text of length 24 or less comes back unchanged. The caller must keep
-    /// start within text.Length.
+    /// name stays visible. With length 24 and start 22, a longer name becomes "... " plus its
+    /// last 22 characters. Text of length 24 or less comes back unchanged.
     /// </summary>
     private string TrimLeftText(string text, int length, int start)
     {
       if (text.Length > length)
       {
-        text = @"... " + text.Substring(start);
+        text = @"... " + text.Substring(text.Length - start);
       }
 
       return text;
@@ -490,7 +489,7 @@ namespace EntityDocumentation.Html
             // The cell text is cut to 20 characters plus "...". The full text stays in the
             // tooltip.
             if (content.Length > 20) value = content.Substring(0, 20) + @"...";
-            sb.AppendLine(string.Format(@"<a href=""html\{0}.Remarks.{1}.html"" title=""{2}"">{3}</a>", _product, entity.Name, content, value.ToString()));
+            sb.AppendLine(string.Format(@"<a href=""html\{0}.Remarks.{1}.html"" title=""{2}"">{3}</a>", _product, entity.Name, System.Net.WebUtility.HtmlEncode(content), value.ToString()));
             break;
           default:
             if (value is bool)
@@ -582,7 +581,7 @@ namespace EntityDocumentation.Html
             if (content.Length > 20) valueExt = content.Substring(0, 20) + @"...";
             // This href has no folder prefix because the page sits in the same html folder as the
             // remarks file.
-            sb.AppendLine(string.Format(@"<a href=""{0}.Remarks.{1}.{2}.html"" title=""{3}"">{4}</a>", _product, entity.Name, propertyName, content, valueExt.ToString()));
+            sb.AppendLine(string.Format(@"<a href=""{0}.Remarks.{1}.{2}.html"" title=""{3}"">{4}</a>", _product, entity.Name, propertyName, System.Net.WebUtility.HtmlEncode(content), valueExt.ToString()));
           }
         }
         else if (valueExt is bool)
@@ -1135,7 +1134,7 @@ namespace EntityDocumentation.Html
             if (content.Length > 20) value = content.Substring(0, 20) + @"...";
             // The link name part ".Action.Remarks" must match the filePart passed to
             // GenerateServiceRemarks just above.
-            sb.AppendLine(string.Format(@"<a href=""html\{0}.Action.Remarks.{1}.html"" title=""{2}"">{3}</a>", _product, action.Name, content, value.ToString()));
+            sb.AppendLine(string.Format(@"<a href=""html\{0}.Action.Remarks.{1}.html"" title=""{2}"">{3}</a>", _product, action.Name, System.Net.WebUtility.HtmlEncode(content), value.ToString()));
             break;
           default:
             if (value is bool)
@@ -1289,7 +1288,7 @@ namespace EntityDocumentation.Html
               // below.
               GeneratePropertyRemarks(action.Name, p.Name, content, string.Format(@".Action.{0}.Remarks", serviceName));
               if (content.Length > 20) valueExt = content.Substring(0, 20) + @"...";
-              sb.AppendLine(string.Format(@"<a href=""{0}.Action.{1}.Remarks.{2}.{3}.html"" title=""{4}"">{5}</a>", _product, serviceName, action.Name, p.Name, content, valueExt.ToString()));
+              sb.AppendLine(string.Format(@"<a href=""{0}.Action.{1}.Remarks.{2}.{3}.html"" title=""{4}"">{5}</a>", _product, serviceName, action.Name, p.Name, System.Net.WebUtility.HtmlEncode(content), valueExt.ToString()));
             }
           }
           else if (valueExt is bool)
@@ -1407,7 +1406,7 @@ namespace EntityDocumentation.Html
             {
               GeneratePropertyRemarks(action.Name, p.Name, content, string.Format(@".Action.{0}.Remarks", serviceName));
               if (content.Length > 20) valueExt = content.Substring(0, 20) + @"...";
-              sb.AppendLine(string.Format(@"<a href=""{0}.Action.{1}.Remarks.{2}.{3}.html"" title=""{4}"">{5}</a>", _product, serviceName, action.Name, p.Name, content, valueExt.ToString()));
+              sb.AppendLine(string.Format(@"<a href=""{0}.Action.{1}.Remarks.{2}.{3}.html"" title=""{4}"">{5}</a>", _product, serviceName, action.Name, p.Name, System.Net.WebUtility.HtmlEncode(content), valueExt.ToString()));
             }
           }
           else if (valueExt is bool)
