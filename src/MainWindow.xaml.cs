@@ -90,8 +90,8 @@ namespace EntityDocumentation
             foreach (AssemblyName an in ln)
             {
                 // Compares only the simple name before the first comma, so version and key
-                // differences are ignored; a name without a comma would throw.
-                if (an.FullName.Substring(0, an.FullName.IndexOf(",")) == args.Name.Substring(0, args.Name.IndexOf(",")))
+                // differences are ignored; a name without a comma is taken whole.
+                if (an.FullName.Substring(0, an.FullName.IndexOf(",")) == args.Name.Split(',')[0])
                 {
                     path = _product.LastPath;
 
@@ -102,7 +102,7 @@ namespace EntityDocumentation
 
                     // For assemblies this tool references, the path is built without a file
                     // existence check.
-                    path = path + args.Name.Substring(0, args.Name.IndexOf(",")) + ".dll";
+                    path = path + args.Name.Split(',')[0] + ".dll";
 
                     break;
                 }
@@ -119,13 +119,13 @@ namespace EntityDocumentation
                 }
 
                 // This one assembly is an executable, so it is looked up with the .exe extension.
-                if (args.Name.Substring(0, args.Name.IndexOf(",")) == "Exact.Synchronization.WinServiceHost")
+                if (args.Name.Split(',')[0] == "Exact.Synchronization.WinServiceHost")
                 { 
-                    path = path + args.Name.Substring(0, args.Name.IndexOf(",")) + ".exe";  
+                    path = path + args.Name.Split(',')[0] + ".exe";  
                 }
                 else
                 { 
-                    path = path + args.Name.Substring(0, args.Name.IndexOf(",")) + ".dll";
+                    path = path + args.Name.Split(',')[0] + ".dll";
                 }
 
                 if (!System.IO.File.Exists(path))

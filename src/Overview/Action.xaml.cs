@@ -40,9 +40,8 @@ namespace EntityDocumentation.Overview
 		private void ClickOpenAction(object sender, RoutedEventArgs e)
 		{
 			if (grid.ItemsSource == null) { return; }
-			// Unlike the property buttons, this passes a null selection straight to the detail
-			// screen.
 			var action = (EntityDocumentation.Data.Action)grid.SelectedValue;
+			if (action == null) { return; }
 			var edit = new Screen.Action(action);
 			edit.ShowDialog();
 		}

@@ -16,6 +16,7 @@ namespace EntityDocumentation.Overview
 		{
 			if (grid.ItemsSource == null) { return; }
 			Data.ActionProvider action = (EntityDocumentation.Data.ActionProvider)grid.SelectedValue;
+			if (action == null) { return; }
 			// Action providers open in the entity provider screen, which must accept this type.
 			var edit = new Screen.EntityProvider(action);
 			edit.ShowDialog();

@@ -16,8 +16,8 @@ namespace EntityDocumentation.Overview
 		private void ClickOpenEntitiesProvider(object sender, RoutedEventArgs e)
 		{
 			if (grid.ItemsSource == null) { return; }
-			// A null selection is passed on unchecked.
 			Data.EntitiesProvider entitiesProvider = (EntityDocumentation.Data.EntitiesProvider)grid.SelectedValue;
+			if (entitiesProvider == null) { return; }
 			var edit = new Screen.EntitiesProvider(entitiesProvider);
 			edit.ShowDialog();
 		}

@@ -24,6 +24,7 @@ namespace EntityDocumentation.Overview
 		{
 			if (grid.ItemsSource == null) { return; }
 			var action = (EntityDocumentation.Data.Entity)grid.SelectedValue;
+			if (action == null) { return; }
 			var edit = new Screen.Entity(action);
 			edit.ShowDialog();
 		}

@@ -16,8 +16,8 @@ namespace EntityDocumentation.Overview
 		private void ClickOpenEntityProvider(object sender, RoutedEventArgs e)
 		{
 			if (grid.ItemsSource == null) { return; }
-			// The selection is cast and passed on without a null check.
 			Data.EntityProvider action = (EntityDocumentation.Data.EntityProvider)grid.SelectedValue;
+			if (action == null) { return; }
 			var edit = new Screen.EntityProvider(action);
 			edit.ShowDialog();
 		}

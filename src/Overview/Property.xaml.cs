@@ -16,7 +16,7 @@ namespace EntityDocumentation.Overview
 
 		/// <summary>
 		/// Opens a modal detail window for the selected grid row; does nothing when the grid has no
-		/// items source.
+		/// items source or no row is selected.
 		/// </summary>
 		private void ClickOpenProperty( object sender, RoutedEventArgs e )
 		{
@@ -24,6 +24,8 @@ namespace EntityDocumentation.Overview
 				return;
 
 			var property = (Data.Property)this.grid.SelectedValue;
+			if (property == null)
+				return;
 
 			// ShowDialog blocks until the detail window closes.
 			new Screen.Property(property).ShowDialog();
