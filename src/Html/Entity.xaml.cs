@@ -91,7 +91,7 @@ namespace EntityDocumentation.Html
 
           // In view-only mode nothing is written, and the browser opens whatever main page a
           // previous run left in the folder.
-          File.WriteAllText(serviceFileName, GenerateServceHtml()); 
+          File.WriteAllText(serviceFileName, GenerateServiceHtml()); 
           // Providers are written before the entity overview, but the overview only builds links
           // from file names. The order affects progress display, not link correctness.
           GenerateEntityProvidersOverviewHtml();
@@ -244,7 +244,7 @@ namespace EntityDocumentation.Html
     /// Builds the top-level index page, which links to the entity and action overviews by absolute
     /// path under the domain folder.
     /// </summary>
-    private string GenerateServceHtml()
+    private string GenerateServiceHtml()
     {
       mainProgress.Progress("Generating type of services...");
 
@@ -282,9 +282,9 @@ namespace EntityDocumentation.Html
 
           // "\r\n" is listed first so that a Windows line ending splits once and not twice.
           // StringSplitOptions.None keeps blank lines, so they show as empty breaks.
-          string[] count = remarks.Split(new string[] { "\r\n", "\r", "\n" }, StringSplitOptions.None);
+          string[] lines = remarks.Split(new string[] { "\r\n", "\r", "\n" }, StringSplitOptions.None);
 
-          foreach (string line in count)
+          foreach (string line in lines)
           {
             sb.AppendLine(string.Format(@"{0}</br>", line));
           }
@@ -319,9 +319,9 @@ namespace EntityDocumentation.Html
         sb.AppendLine(@"<body>");
         sb.AppendLine(string.Format(@"<h1>Additional remarks for {0}.{1}</h1>", service, property));
 
-        string[] count = remarks.Split(new string[] { "\r\n", "\r", "\n" }, StringSplitOptions.None);
+        string[] lines = remarks.Split(new string[] { "\r\n", "\r", "\n" }, StringSplitOptions.None);
 
-        foreach (string line in count)
+        foreach (string line in lines)
         {
           sb.AppendLine(string.Format(@"{0}</br>", line));
         }
@@ -370,7 +370,7 @@ namespace EntityDocumentation.Html
       sb.AppendLine(@"</html>");
 
       string serviceFileName = string.Format(@"{0}\{1}.Entity.html", Helper.DocumentationDomainPath, _product);
-      File.WriteAllText(string.Format(@"{0}\{1}.Entity.html", Helper.DocumentationDomainPath, _product), sb.ToString());
+      File.WriteAllText(serviceFileName, sb.ToString());
     }
 
     /// <summary>
@@ -468,15 +468,11 @@ namespace EntityDocumentation.Html
 
             break;
           case "EntityProviderName":
-
-            string contentEntityProvider = (string)value;
             // The full provider name goes in the title tooltip, and the cell shows only a
             // tail-trimmed form to keep the column narrow.
             sb.AppendLine(string.Format(@"<a href=""html\{0}.EntityProvider.{1}.html"" title=""{1}"">{2}</a>", _product, value.ToString(), TrimLeftText(value.ToString(), 24, 22)));
             break;
           case "EntitiesProviderName":
-
-            string contentEntitiesProvider = (string)value;
             sb.AppendLine(string.Format(@"<a href=""html\{0}.EntitiesProvider.{1}.html"" title=""{1}"">{2}</a>", _product, value.ToString(), TrimLeftText(value.ToString(), 26, 24)));
             break;
           case "Remarks":
@@ -666,7 +662,6 @@ namespace EntityDocumentation.Html
       sb2.AppendLine(@"</br><b>Detail information of properties</b>");
       sb2.AppendLine(tableConstantStart);
 
-      int i = 0;
       bool index = false;
       bool header = true;
       
@@ -742,8 +737,6 @@ namespace EntityDocumentation.Html
         sb.AppendLine(@"</tr>");
         sb2.AppendLine(@"</tr>");
 
-        i++;
-
         // alternately colored background
         index = !index;
       }
@@ -772,7 +765,6 @@ namespace EntityDocumentation.Html
       }
 
       sb.AppendLine(tableConstantStart);
-      int i = 0;
       bool index = false;
 
       sb.AppendLine(@"<tr>");
@@ -791,7 +783,6 @@ namespace EntityDocumentation.Html
         string bgColorCenter = index ? centerAlignedFormat : alternateColorCenterAlignedFormat;
 
         sb.AppendLine(@"<tr>");
-        Type propType = p.GetType();
         // The name is written directly because obsolete entries have no metadata object for the
         // reflected columns.
         sb.Append(bgColor).Append(p.Name).Append(@"</td>");
@@ -799,8 +790,6 @@ namespace EntityDocumentation.Html
         GeneratePropertiesDetailOverviewPropertyExtendedDetails(sb, p.Name, entity, bgColorCenter, bgColor);
 
         sb.AppendLine(@"</tr>");
-
-        i++;
 
         // alternately colored background
         index = !index;
@@ -909,7 +898,7 @@ namespace EntityDocumentation.Html
     {
       mainProgress.Progress("Generating entity providers...");
 
-      Type entityType = typeof(Data.EntityProvider);
+      Type providerType = typeof(Data.EntityProvider);
 
       // for sorting
       var list = (from e in Helper.Header.EntityProvider
@@ -934,7 +923,7 @@ namespace EntityDocumentation.Html
           sb.AppendFormat(headerTextFormat, kvp.Value, Environment.NewLine);
 
           // write cell with property value
-          PropertyInfo pi = entityType.GetProperty(kvp.Key);
+          PropertyInfo pi = providerType.GetProperty(kvp.Key);
           object value = pi.GetValue(entityProvider, null);
           // A null value formats as an empty cell through string.Format.
           sb.AppendLine(string.Format(@"<td>{0}</td>", value));
@@ -959,7 +948,7 @@ namespace EntityDocumentation.Html
     {
       mainProgress.Progress("Generating entities providers...");
 
-      Type entityType = typeof(Data.EntitiesProvider);
+      Type providerType = typeof(Data.EntitiesProvider);
 
       // for sorting
       var list = (from e in Helper.Header.EntitiesProvider
@@ -984,7 +973,7 @@ namespace EntityDocumentation.Html
           sb.AppendFormat(headerTextFormat, kvp.Value, Environment.NewLine);
 
           // write cell with property value
-          PropertyInfo pi = entityType.GetProperty(kvp.Key);
+          PropertyInfo pi = providerType.GetProperty(kvp.Key);
           object value = pi.GetValue(entitiesProvider, null);
           sb.AppendLine(string.Format(@"<td>{0}</td>", value));
 
@@ -1122,8 +1111,6 @@ namespace EntityDocumentation.Html
 
             break;
           case "ActionProviderName":
-
-            string contenActionProvider = (string)value;
             sb.AppendLine(string.Format(@"<a href=""html\{0}.ActionProvider.{1}.html"" title=""{1}"">{2}</a>", _product, value.ToString(), TrimLeftText(value.ToString(), 24, 22)));
             break;
           case "Remarks":
@@ -1163,29 +1150,27 @@ namespace EntityDocumentation.Html
     /// </summary>
     private void GenerateActionPropertiesOverviewHtml(StringBuilder sb, bool isInput, Exact.Services.MetaModel.Action.Metadata meta, Data.Action action)
     {
-      string serviceFileName = string.Empty;
       Exact.Services.MetaModel.Action.Data.MetadataAction metadata = null;
-      string serviceName = string.Empty;
+      string direction = string.Empty;
 
       if (isInput)
       {
         metadata = meta.RetrieveInputMetadata(action.Name);
-        serviceName = "input";
+        direction = "input";
       }
       else
       {
         metadata = meta.RetrieveOutputMetadata(action.Name);
-        serviceName = "output";
+        direction = "output";
       }
 
-      sb.AppendFormat(@"<h2>List of {0} property</h2>{1}", serviceName, Environment.NewLine);
+      sb.AppendFormat(@"<h2>List of {0} property</h2>{1}", direction, Environment.NewLine);
       if (metadata.Properties.Count == 0)
       {
-        sb.AppendFormat(@"<p>There is no {0} property defined for {1} action</p>{2}", serviceName, action.Name, Environment.NewLine);
+        sb.AppendFormat(@"<p>There is no {0} property defined for {1} action</p>{2}", direction, action.Name, Environment.NewLine);
       }
       sb.AppendLine(tableConstantStart);
 
-      int i = 0;
       bool index = false;
       bool header = true;
 
@@ -1286,9 +1271,9 @@ namespace EntityDocumentation.Html
               // For example, for input this yields ".Action.input.Remarks", giving the file
               // "<product>.Action.input.Remarks.<action>.<property>.html", which is the href built
               // below.
-              GeneratePropertyRemarks(action.Name, p.Name, content, string.Format(@".Action.{0}.Remarks", serviceName));
+              GeneratePropertyRemarks(action.Name, p.Name, content, string.Format(@".Action.{0}.Remarks", direction));
               if (content.Length > 20) valueExt = content.Substring(0, 20) + @"...";
-              sb.AppendLine(string.Format(@"<a href=""{0}.Action.{1}.Remarks.{2}.{3}.html"" title=""{4}"">{5}</a>", _product, serviceName, action.Name, p.Name, System.Net.WebUtility.HtmlEncode(content), valueExt.ToString()));
+              sb.AppendLine(string.Format(@"<a href=""{0}.Action.{1}.Remarks.{2}.{3}.html"" title=""{4}"">{5}</a>", _product, direction, action.Name, p.Name, System.Net.WebUtility.HtmlEncode(content), valueExt.ToString()));
             }
           }
           else if (valueExt is bool)
@@ -1308,8 +1293,6 @@ namespace EntityDocumentation.Html
 
         sb.AppendLine(@"</tr>");
 
-        i++;
-
         // alternately colored background
         index = !index;
       }
@@ -1323,25 +1306,24 @@ namespace EntityDocumentation.Html
     /// </summary>
     private void GenerateObsoleteActionPropertiesOverviewHtml(StringBuilder sb, bool isInput, Exact.Services.MetaModel.Action.Metadata meta, Data.Action action)
     {
-      string serviceFileName = string.Empty;
       Exact.Services.MetaModel.Action.Data.MetadataAction metadata = null;
-      string serviceName = string.Empty;
+      string direction = string.Empty;
       Data.PropertyList properties = null;
 
       if (isInput)
       {
         metadata = meta.RetrieveInputMetadata(action.Name);
-        serviceName = "input";
+        direction = "input";
         properties = action.InputPropertyList;
       }
       else
       {
         metadata = meta.RetrieveOutputMetadata(action.Name);
-        serviceName = "output";
+        direction = "output";
         properties = action.OutputPropertyList;
       }
 
-      sb.AppendFormat(@"<h2>List of obsolete {0} property</h2>{1}", serviceName, Environment.NewLine);
+      sb.AppendFormat(@"<h2>List of obsolete {0} property</h2>{1}", direction, Environment.NewLine);
 
       var list = (from pl in properties
                   where !metadata.Properties.Select(p => p.Name).Contains(pl.Name)
@@ -1349,11 +1331,10 @@ namespace EntityDocumentation.Html
                   select pl);
       if (list.Count() == 0)
       {
-        sb.AppendFormat(@"<p>There is no obsolete {0} property for {1} action</p>{2}", serviceName, action.Name, Environment.NewLine);
+        sb.AppendFormat(@"<p>There is no obsolete {0} property for {1} action</p>{2}", direction, action.Name, Environment.NewLine);
       }
       sb.AppendLine(tableConstantStart);
 
-      int i = 0;
       bool index = false;
       bool header = true;
 
@@ -1385,9 +1366,8 @@ namespace EntityDocumentation.Html
         sb.AppendLine(bgColor).Append(p.Name).AppendLine(@"</td>");
         Type extPropType = typeof(Data.Property);
 
-        Data.Property extProp = null;
         // This always finds p itself, since list was drawn from the same properties collection.
-        extProp = properties.FirstOrDefault(pl => pl.Name == p.Name);
+        Data.Property extProp = properties.FirstOrDefault(pl => pl.Name == p.Name);
 
         foreach (KeyValuePair<string, string> kvp in _actionExtendedPropertyColumn)
         {
@@ -1404,9 +1384,9 @@ namespace EntityDocumentation.Html
             string content = (string)valueExt;
             if (!string.IsNullOrEmpty(content))
             {
-              GeneratePropertyRemarks(action.Name, p.Name, content, string.Format(@".Action.{0}.Remarks", serviceName));
+              GeneratePropertyRemarks(action.Name, p.Name, content, string.Format(@".Action.{0}.Remarks", direction));
               if (content.Length > 20) valueExt = content.Substring(0, 20) + @"...";
-              sb.AppendLine(string.Format(@"<a href=""{0}.Action.{1}.Remarks.{2}.{3}.html"" title=""{4}"">{5}</a>", _product, serviceName, action.Name, p.Name, System.Net.WebUtility.HtmlEncode(content), valueExt.ToString()));
+              sb.AppendLine(string.Format(@"<a href=""{0}.Action.{1}.Remarks.{2}.{3}.html"" title=""{4}"">{5}</a>", _product, direction, action.Name, p.Name, System.Net.WebUtility.HtmlEncode(content), valueExt.ToString()));
             }
           }
           else if (valueExt is bool)
@@ -1425,8 +1405,6 @@ namespace EntityDocumentation.Html
         }
 
         sb.AppendLine(@"</tr>");
-
-        i++;
 
         // alternately colored background
         index = !index;
@@ -1500,7 +1478,7 @@ namespace EntityDocumentation.Html
     {
       mainProgress.Progress("Generating Actions...");
 
-      Type entityType = typeof(Data.ActionProvider);
+      Type providerType = typeof(Data.ActionProvider);
       if (Helper.Header.ActionProvider != null)
       {
         // for sorting
@@ -1526,7 +1504,7 @@ namespace EntityDocumentation.Html
             sb.AppendFormat(headerTextFormat, kvp.Value, Environment.NewLine);
 
             // write cell with property value
-            PropertyInfo pi = entityType.GetProperty(kvp.Key);
+            PropertyInfo pi = providerType.GetProperty(kvp.Key);
             object value = pi.GetValue(actionProvider, null);
             sb.AppendLine(string.Format(@"<td>{0}</td>", value));
 
