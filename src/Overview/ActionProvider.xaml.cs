@@ -15,10 +15,10 @@ namespace EntityDocumentation.Overview
 		private void ClickOpenActionProvider(object sender, RoutedEventArgs e)
 		{
 			if (grid.ItemsSource == null) { return; }
-			Data.ActionProvider action = (EntityDocumentation.Data.ActionProvider)grid.SelectedValue;
-			if (action == null) { return; }
+			Data.ActionProvider actionProvider = (EntityDocumentation.Data.ActionProvider)grid.SelectedValue;
+			if (actionProvider == null) { return; }
 			// Action providers open in the entity provider screen, which must accept this type.
-			var edit = new Screen.EntityProvider(action);
+			var edit = new Screen.EntityProvider(actionProvider);
 			edit.ShowDialog();
 		}
 	}

@@ -23,9 +23,9 @@ namespace EntityDocumentation.Overview
 		private void ClickOpenEntity(object sender, RoutedEventArgs e)
 		{
 			if (grid.ItemsSource == null) { return; }
-			var action = (EntityDocumentation.Data.Entity)grid.SelectedValue;
-			if (action == null) { return; }
-			var edit = new Screen.Entity(action);
+			var entity = (EntityDocumentation.Data.Entity)grid.SelectedValue;
+			if (entity == null) { return; }
+			var edit = new Screen.Entity(entity);
 			edit.ShowDialog();
 		}
 		private void Window_Loaded(object sender, RoutedEventArgs e)
@@ -57,10 +57,10 @@ namespace EntityDocumentation.Overview
 		private void ClickBrowseProperties(object sender, RoutedEventArgs e)
 		{
 			if (grid.ItemsSource == null) { return; }
-			var action = (EntityDocumentation.Data.Entity)grid.SelectedValue;
+			var entity = (EntityDocumentation.Data.Entity)grid.SelectedValue;
 			// Without a selection there is no property list to show, so nothing opens.
-			if (action == null) { return; }
-			var edit = new Property(action.PropertyList);
+			if (entity == null) { return; }
+			var edit = new Property(entity.PropertyList);
 			edit.ShowDialog();
 		}
 	}

@@ -16,9 +16,9 @@ namespace EntityDocumentation.Overview
 		private void ClickOpenEntityProvider(object sender, RoutedEventArgs e)
 		{
 			if (grid.ItemsSource == null) { return; }
-			Data.EntityProvider action = (EntityDocumentation.Data.EntityProvider)grid.SelectedValue;
-			if (action == null) { return; }
-			var edit = new Screen.EntityProvider(action);
+			Data.EntityProvider entityProvider = (EntityDocumentation.Data.EntityProvider)grid.SelectedValue;
+			if (entityProvider == null) { return; }
+			var edit = new Screen.EntityProvider(entityProvider);
 			edit.ShowDialog();
 		}
 	}
