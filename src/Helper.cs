@@ -108,7 +108,7 @@ namespace EntityDocumentation
                         foreach (var parentElement in configuration.ChildNodes)
                         {
 
-                            if (parentElement is System.Xml.XmlElement)
+                            if (parentElement is XmlElement)
                             {
                                 XmlElement ele = (XmlElement)parentElement;
                                 foreach (var element in ele.ChildNodes)
@@ -163,7 +163,7 @@ namespace EntityDocumentation
         /// </summary>
         public static bool ReadSetting<T>(ref T config, string fileName) where T : new()
         {
-            Type @type = typeof(T);
+            Type type = typeof(T);
 
             if (string.IsNullOrEmpty(fileName))
             {
@@ -175,7 +175,7 @@ namespace EntityDocumentation
 
             try
             {
-                DataContractSerializer ds = new DataContractSerializer(@type);
+                DataContractSerializer ds = new DataContractSerializer(type);
                 // OpenOrCreate makes a missing file as empty; reading it then fails and falls back
                 // to a new T.
                 fileStream = new FileStream(fileName, FileMode.OpenOrCreate);
@@ -204,7 +204,7 @@ namespace EntityDocumentation
 
         public static void WriteSetting<T>(T config, string fileName) where T : new()
         {
-            Type @type = typeof(T);
+            Type type = typeof(T);
 
             if (string.IsNullOrEmpty(fileName))
             {
@@ -215,7 +215,7 @@ namespace EntityDocumentation
 
             try
             {
-                DataContractSerializer ds = new DataContractSerializer(@type);
+                DataContractSerializer ds = new DataContractSerializer(type);
                 // Truncate needs the file to exist already; ReadSetting with the same name creates
                 // it first.
                 fileStream = new FileStream(fileName, FileMode.Truncate);

@@ -72,7 +72,7 @@ namespace EntityDocumentation
         /// Called when the runtime cannot find an assembly; it loads the assembly from the chosen
         /// product folder.
         /// </summary>
-        System.Reflection.Assembly currentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
+        Assembly currentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
         {
             // Records the path in use before loading from it.
             AddProduct();
@@ -85,9 +85,9 @@ namespace EntityDocumentation
 
             Assembly domainAssembly = Assembly.GetExecutingAssembly();
 
-            AssemblyName[] ln = domainAssembly.GetReferencedAssemblies();
+            AssemblyName[] referencedAssemblies = domainAssembly.GetReferencedAssemblies();
 
-            foreach (AssemblyName an in ln)
+            foreach (AssemblyName an in referencedAssemblies)
             {
                 // Compares only the simple name before the first comma, so version and key
                 // differences are ignored; a name without a comma is taken whole.
@@ -128,7 +128,7 @@ namespace EntityDocumentation
                     path = path + args.Name.Split(',')[0] + ".dll";
                 }
 
-                if (!System.IO.File.Exists(path))
+                if (!File.Exists(path))
                 {
                     path = "";
                 }
@@ -140,7 +140,7 @@ namespace EntityDocumentation
                 return null;
             }
 
-            myAssembly = System.Reflection.Assembly.LoadFrom(path);
+            myAssembly = Assembly.LoadFrom(path);
 
             // Once an assembly is loaded from this folder, the folder can no longer be changed in
             // this session.

@@ -15,7 +15,7 @@ namespace EntityDocumentation.Data
         private delegate void UpdateProgressBarDelegate(DependencyProperty dp, object value);
         private System.Windows.Controls.ProgressBar progressBar;
         private TextBlock progressText;
-        private ProgressBar.UpdateProgressBarDelegate updatePbDelegate;
+        private UpdateProgressBarDelegate updatePbDelegate;
 
         /// <summary>
         /// Both controls start hidden and only become visible when Start is called.
