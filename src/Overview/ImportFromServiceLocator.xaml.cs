@@ -45,7 +45,7 @@ namespace EntityDocumentation.Overview
                                 SolutionArea solutionArea,
                                 MetaEntity.Metadata meta,
                                 StringBuilder sb,
-                                string s )
+                                string serviceLocator )
     {
       // The caller passes null here and never sees this new instance. The entity is reachable only
       // because it is added to solutionArea.EntityList below.
@@ -102,7 +102,7 @@ namespace EntityDocumentation.Overview
       {
         // The report line is "<locator without xmd\\>:<service>". Only the inner exception's
         // message is added, so a failure without one is reported by name only.
-        sb.AppendLine ( string.Format ( "{0}:{1}", s.Replace ( "xmd\\", "" ), service.Name ) );
+        sb.AppendLine ( string.Format ( "{0}:{1}", serviceLocator.Replace ( "xmd\\", "" ), service.Name ) );
         if ( ex.InnerException != null )
           sb.AppendLine ( string.Format ( " - {0}", ex.InnerException.Message ) );
       }
@@ -113,7 +113,7 @@ namespace EntityDocumentation.Overview
                                         Exact.Services.Utilities.Locator.Configuration.Service service,
                                         MetaEntity.Metadata meta,
                                         StringBuilder sb,
-                                        string s )
+                                        string serviceLocator )
     {
       Exact.Services.MetaModel.Entity.Data.MetadataEntity metadataEntity;
       // check properties
@@ -136,7 +136,7 @@ namespace EntityDocumentation.Overview
       }
       catch ( Exception ex )
       {
-        sb.AppendLine ( string.Format ( "{0}:{1}", s.Replace ( "xmd\\", "" ), service.Name ) );
+        sb.AppendLine ( string.Format ( "{0}:{1}", serviceLocator.Replace ( "xmd\\", "" ), service.Name ) );
         if ( ex.InnerException != null )
           sb.AppendLine ( string.Format ( " - {0}", ex.InnerException.Message ) );
       }
@@ -147,7 +147,7 @@ namespace EntityDocumentation.Overview
                                 SolutionArea solutionArea,
                                 MetaAction.Metadata meta,
                                 StringBuilder sb,
-                                string s )
+                                string serviceLocator )
     {
       // As in AddNewEntity, the action reaches the model only through solutionArea.ActionList. The
       // data argument passed in is always null.
@@ -188,7 +188,7 @@ namespace EntityDocumentation.Overview
       }
       catch ( Exception ex )
       {
-        sb.AppendLine ( string.Format ( "{0}:{1}", s.Replace ( "xmd\\", "" ), service.Name ) );
+        sb.AppendLine ( string.Format ( "{0}:{1}", serviceLocator.Replace ( "xmd\\", "" ), service.Name ) );
         if ( ex.InnerException != null )
           sb.AppendLine ( string.Format ( " - {0}", ex.InnerException.Message ) );
       }
@@ -198,7 +198,7 @@ namespace EntityDocumentation.Overview
                                         Exact.Services.Utilities.Locator.Configuration.Action service,
                                         MetaAction.Metadata meta,
                                         StringBuilder sb,
-                                        string s )
+                                        string serviceLocator )
     {
       MetadataAction metadataAction;
       // in property
@@ -238,7 +238,7 @@ namespace EntityDocumentation.Overview
       {
         // Unlike the other handlers, this report also includes the outer exception message in
         // parentheses.
-        sb.AppendLine ( string.Format ( "{0}:{1} ({2})", s.Replace ( "xmd\\", "" ), service.Name, ex.Message ) );
+        sb.AppendLine ( string.Format ( "{0}:{1} ({2})", serviceLocator.Replace ( "xmd\\", "" ), service.Name, ex.Message ) );
         if ( ex.InnerException != null )
           sb.AppendLine ( string.Format ( " - {0}", ex.InnerException.Message ) );
       }
@@ -286,35 +286,35 @@ namespace EntityDocumentation.Overview
       // The outer bar counts selected locator files. The inner bar restarts for each file with
       // that file's service count. Actions are not tracked on either bar.
       solutionProgress.Start ( 0, lst.SelectedItems.Count, "" );
-      foreach ( string s in lst.SelectedItems )
+      foreach ( string serviceLocator in lst.SelectedItems )
       {
         // A solution area is matched by its locator string, so a rerun updates the existing area
         // instead of making a duplicate.
-        SolutionArea solutionArea = Helper.Header.SolutionArea.FirstOrDefault ( sa => sa.ServiceLocator == s );
-        solutionProgress.Progress ( string.Format ( "Solution: {0}", s ) );
+        SolutionArea solutionArea = Helper.Header.SolutionArea.FirstOrDefault ( sa => sa.ServiceLocator == serviceLocator );
+        solutionProgress.Progress ( string.Format ( "Solution: {0}", serviceLocator ) );
         if ( solutionArea == null )
         {
-          solutionArea = new SolutionArea ( true ) { ServiceLocator = s, Name = s };
+          solutionArea = new SolutionArea ( true ) { ServiceLocator = serviceLocator, Name = serviceLocator };
           solutionArea.EntityList = new EntityList ();
           solutionArea.ActionList = new ActionList ();
           Helper.Header.SolutionArea.Add ( solutionArea );
         }
 
-        // ServiceLocator.Current(s) is called again for the loop and again for actions. Counts
-        // stay consistent only if it returns the same configuration each time.
-        entityProgress.Start ( 0, Exact.Services.Utilities.Locator.ServiceLocator.Current ( s ).Services.Count, "" );
-        foreach ( Exact.Services.Utilities.Locator.Configuration.Service service in Exact.Services.Utilities.Locator.ServiceLocator.Current ( s ).Services )
+        // ServiceLocator.Current(serviceLocator) is called again for the loop and again for
+        // actions. Counts stay consistent only if it returns the same configuration each time.
+        entityProgress.Start ( 0, Exact.Services.Utilities.Locator.ServiceLocator.Current ( serviceLocator ).Services.Count, "" );
+        foreach ( Exact.Services.Utilities.Locator.Configuration.Service service in Exact.Services.Utilities.Locator.ServiceLocator.Current ( serviceLocator ).Services )
         {
           entityProgress.Progress ( string.Format ( "Entity: {0} ", service.Name ) );
           // Entities are matched by name only. The first match wins if the list holds duplicates.
           Data.Entity entity = solutionArea.EntityList.FirstOrDefault ( l => l.Name == service.Name );
           if (entity == null)
           {
-            AddNewEntity ( entity, service, solutionArea, metaEntity, sb, s );
+            AddNewEntity ( entity, service, solutionArea, metaEntity, sb, serviceLocator );
           }
           else
           {
-            AddNewEntityProperty ( solutionArea, entity, service, metaEntity, sb, s );
+            AddNewEntityProperty ( solutionArea, entity, service, metaEntity, sb, serviceLocator );
           }
 
           // Provider lists collect distinct names across all areas. Empty provider names are
@@ -364,16 +364,16 @@ namespace EntityDocumentation.Overview
           solutionArea.ActionList = new ActionList ();
         }
 
-        foreach ( Exact.Services.Utilities.Locator.Configuration.Action service in Exact.Services.Utilities.Locator.ServiceLocator.Current ( s ).Actions )
+        foreach ( Exact.Services.Utilities.Locator.Configuration.Action service in Exact.Services.Utilities.Locator.ServiceLocator.Current ( serviceLocator ).Actions )
         {
           Data.Action action = solutionArea.ActionList.FirstOrDefault ( l => l.Name == service.Name );
           if ( action == null )
           {
-            AddNewAction ( action, service, solutionArea, metaAction, sb, s );
+            AddNewAction ( action, service, solutionArea, metaAction, sb, serviceLocator );
           }
           else
           {
-            AddNewActionProperty ( action, service, metaAction, sb, s );
+            AddNewActionProperty ( action, service, metaAction, sb, serviceLocator );
           }
 
           if ( !string.IsNullOrEmpty ( service.OperationsProviderName ) )
